@@ -328,7 +328,6 @@ public class MainMenuManager : MonoBehaviour {
 		} else {
 			PlayerPrefs.SetInt("Bus" + 1 + "isSelected",1);
 			PlayerPrefs.SetInt("Bus" + 1 + "Purc",1);
-			RefreshGarageButtons ();
 			string pLanguage = Application.systemLanguage.ToString ();
 			switch (pLanguage) {
 			case "English":
@@ -349,6 +348,7 @@ public class MainMenuManager : MonoBehaviour {
 			}
 			PlayerPrefs.SetInt ("FirstEnter", 1);
 			prepareLang ();
+			RefreshGarageButtons ();
 			if(PlayerPrefs.GetInt("kullaniciKaydedildi") != 1){
 				StartCoroutine(KullaniciEkle());
 			}
