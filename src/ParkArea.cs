@@ -35,6 +35,7 @@ public class ParkArea : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+		ArrowAnimation ();
 		if (!isFinish) {
 			time += Time.deltaTime;
 		}
