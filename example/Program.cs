@@ -51,7 +51,8 @@ public static class Program
 	}
 
 	private static float Number (string s) { return float.Parse (s, CultureInfo.InvariantCulture); }
-	private static GameObject Find (string name) { return Host.Objects.First (o => o.name == name); }
+	// An active object before an inactive one of the same name.
+	private static GameObject Find (string name) { return Host.Objects.OrderBy (o => !o.activeInHierarchy).First (o => o.name == name); }
 
 	private static object Part (GameObject go, string path, out string member)
 	{
@@ -87,7 +88,7 @@ public static class Program
 			Console.WriteLine ("level " + Application.loadedLevel + ", timeScale " + Time.timeScale);
 			return;
 		}
-		Console.WriteLine (go.name + (go.activeInHierarchy ? " (active)" : " (inactive)") + " at " + go.transform.position);
+		Console.WriteLine (go.name + (go.activeInHierarchy ? " (active)" : " (inactive)") + " at " + go.transform.position + ", angles " + go.transform.localEulerAngles);
 		foreach (Component c in go.Components.Where (c => !(c is Transform))) {
 			Type type = c.GetType ();
 			foreach (FieldInfo f in type.GetFields (BindingFlags.Public | BindingFlags.Instance)) Console.WriteLine ("  " + type.Name + "." + f.Name + " = " + Show (f.GetValue (c)));
