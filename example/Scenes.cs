@@ -128,8 +128,7 @@ public static class Scenes
 
 		GameObject triggers = Make ("Triggers", null, V (50, 0, 12));
 		triggers.tag = "Triggers";
-		triggers.AddComponent<MultiScript> ();
-		MultiScript tool = triggers.GetComponent<MultiScript> ();
+		MultiScript tool = triggers.AddComponent<MultiScript> ();
 		tool.reclineFloor = new MultiScript.reclinefloor ();
 		tool.playerPrefs = new MultiScript.Prefs ();
 		tool.brakeZones = new MultiScript.BrakeZones { GizmoColor = Color.red };

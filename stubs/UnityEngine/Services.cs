@@ -21,13 +21,13 @@ namespace UnityEngine
 	// Kept in a file in the working folder, so that a later start sees what an earlier one saved.
 	public static class PlayerPrefs
 	{
-		private const string File = "PlayerPrefs.txt";
+		private const string FileName = "PlayerPrefs.txt";
 		private static Dictionary<string, string> prefs;
 
 		private static Dictionary<string, string> Prefs {
 			get {
-				return prefs ??= System.IO.File.Exists (File)
-					? System.IO.File.ReadAllLines (File).Select (l => l.Split ('\t', 2)).ToDictionary (p => p [0], p => p [1])
+				return prefs ??= File.Exists (FileName)
+					? File.ReadAllLines (FileName).Select (l => l.Split ('\t', 2)).ToDictionary (p => p [0], p => p [1])
 					: new Dictionary<string, string> ();
 			}
 		}
@@ -37,7 +37,7 @@ namespace UnityEngine
 		public static void SetInt (string key, int value) { SetString (key, value.ToString ()); }
 		public static void SetString (string key, string value) { Prefs [key] = value; Save (); }
 		public static void DeleteAll () { Prefs.Clear (); Save (); }
-		private static void Save () { System.IO.File.WriteAllLines (File, Prefs.Select (p => p.Key + "\t" + p.Value.Replace ("\n", " "))); }
+		private static void Save () { File.WriteAllLines (FileName, Prefs.Select (p => p.Key + "\t" + p.Value.Replace ("\n", " "))); }
 	}
 
 	public enum SystemLanguage { English, French, Russian, Turkish, Unknown }
@@ -70,7 +70,7 @@ namespace UnityEngine
 		public static Object Load (string path)
 		{
 			string file = Path.Combine (AppContext.BaseDirectory, "Resources", path + ".txt");
-			return System.IO.File.Exists (file) ? new TextAsset { text = System.IO.File.ReadAllText (file) } : null;
+			return File.Exists (file) ? new TextAsset { text = File.ReadAllText (file) } : null;
 		}
 	}
 
