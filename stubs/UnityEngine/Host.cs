@@ -45,9 +45,14 @@ namespace UnityEngine
 		}
 
 		// Calls a message on a component when its script has it; an exception is logged, as Unity does.
+		internal static MethodInfo Method (Component c, string name)
+		{
+			return c.GetType ().GetMethod (name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		}
+
 		internal static void Send (Component c, string message, params object[] args)
 		{
-			MethodInfo method = c.GetType ().GetMethod (message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			MethodInfo method = Method (c, message);
 			if (method == null) return;
 			try {
 				method.Invoke (c, method.GetParameters ().Length == 0 ? null : args);
@@ -56,7 +61,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void StartCoroutine (MonoBehaviour owner, IEnumerator body)
+		internal static void StartCoroutine (IEnumerator body)
 		{
 			Routine r = new Routine { body = body };
 			routines.Add (r);

@@ -68,13 +68,12 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Component
 	{
-		public void StartCoroutine (IEnumerator routine) { Host.StartCoroutine (this, routine); }
+		public void StartCoroutine (IEnumerator routine) { Host.StartCoroutine (routine); }
 
 		// Finds the coroutine method by its name, as Unity does.
 		public void StartCoroutine (string methodName, object value)
 		{
-			var method = GetType ().GetMethod (methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-			StartCoroutine ((IEnumerator)method.Invoke (this, new[] { value }));
+			StartCoroutine ((IEnumerator)Host.Method (this, methodName).Invoke (this, new[] { value }));
 		}
 	}
 

@@ -63,15 +63,16 @@ namespace UnityEngine
 			float nearest = maxDistance;
 			bool found = false;
 			foreach (BoxCollider box in Boxes ().Where (b => !b.isTrigger)) {
+				Vector3 min = box.min, max = box.max;
 				float enter = 0, leave = float.MaxValue;
 				bool inside = true;
 				for (int i = 0; i < 3; i++) {
-					inside &= origin [i] >= box.min [i] && origin [i] <= box.max [i];
+					inside &= origin [i] >= min [i] && origin [i] <= max [i];
 					if (d [i] == 0) {
-						if (origin [i] < box.min [i] || origin [i] > box.max [i]) leave = -1;
+						if (origin [i] < min [i] || origin [i] > max [i]) leave = -1;
 						continue;
 					}
-					float t1 = (box.min [i] - origin [i]) / d [i], t2 = (box.max [i] - origin [i]) / d [i];
+					float t1 = (min [i] - origin [i]) / d [i], t2 = (max [i] - origin [i]) / d [i];
 					enter = System.Math.Max (enter, System.Math.Min (t1, t2));
 					leave = System.Math.Min (leave, System.Math.Max (t1, t2));
 				}
