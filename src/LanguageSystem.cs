@@ -88,7 +88,7 @@ public class LanguageSystem : MonoBehaviour
 		{
 				foreach (string child in Lines) {
 						if (child.Contains ("[" + value + "]")) {
-								int key = Lines.IndexOf (child);
+								int key = Lines.IndexOf (child, d1 + 1);
 								if (key > d1 && key < d2) {
 										string s = Lines [key];
 										var half = s.Substring (s.IndexOf ("\"") + 1, s.LastIndexOf ("\"") - s.IndexOf ("\"") - 1);

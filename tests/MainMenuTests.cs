@@ -46,7 +46,7 @@ public class MainMenuTests : Play
 		Assert.Equal ("FR", PlayerPrefs.GetString ("selectedLang"));
 		Assert.Equal (Color.green, Get<Image> ("FrButton").color);
 		Assert.Equal (new Color (1, 1, 1), Get<Image> ("EngButton").color);
-		Assert.Equal ("Le garage", Text ("GarageText"));
+		Assert.Equal ("Garage", Text ("GarageText"));
 		Assert.Equal ("Retour", Text ("GarageFreeMoneyBackText"));
 		Assert.Equal ("Paramètres", Text ("SettingsTitle"));
 	}
