@@ -153,6 +153,7 @@ public class MainMenuManager : MonoBehaviour {
 		StartCoroutine (CloseWindow ("Close", Menu.GetComponent<CanvasGroup>()));
 		StartCoroutine (CloseWindow ("Open", Garage.GetComponent<CanvasGroup>()));
 		BusOrder=0;
+		prevention=false; CamPos2=false; CamPos3=false; CamPos4=false; CamPos5=false;
 		DirectionButtons ("Right");
 		RefreshGarageButtons ();
 		CamPos1=true;
@@ -439,6 +440,7 @@ public class MainMenuManager : MonoBehaviour {
 		
 		WWW w = new WWW(url,form);
 		yield return w;
+		if (w.error != null) yield break;
 		
 		PlayerPrefs.SetString ("id", w.text);
 		PlayerPrefs.SetInt ("kullaniciKaydedildi", 1);

@@ -107,15 +107,19 @@ namespace UnityEngine
 		public WWW (string url, WWWForm form) { answer = Post (url, form); }
 		public bool isDone { get { return answer.IsCompleted; } }
 		public string text { get { return isDone ? answer.Result : ""; } }
+		// null unless the post failed or the server answered with an error status
+		public string error { get; private set; }
 
-		private static async Task<string> Post (string url, WWWForm form)
+		private async Task<string> Post (string url, WWWForm form)
 		{
 			try {
 				using (HttpClient client = new HttpClient ()) {
 					HttpResponseMessage response = await client.PostAsync (url, new FormUrlEncodedContent (form.fields));
+					if (!response.IsSuccessStatusCode) error = (int) response.StatusCode + " " + response.ReasonPhrase;
 					return await response.Content.ReadAsStringAsync ();
 				}
 			} catch (Exception e) when (e is HttpRequestException || e is TaskCanceledException) {
+				error = e.Message;
 				return "";
 			}
 		}
