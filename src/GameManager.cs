@@ -72,6 +72,7 @@ public class GameManager : MonoBehaviour {
 					lock1=false;
 				}
 			} else if(lock1==false) {
+				lock1=true;
 				StartCoroutine(muteHornAudio());
 			}
 		}
@@ -137,6 +138,7 @@ public class GameManager : MonoBehaviour {
 		for(int i=0;i<10;i++)
 		{
 			yield return new WaitForSeconds(0.0089f);
+			if(HornButton.pressing){ lock1=false; yield break; }
 			HornAudioSorce.volume-=0.1f;
 			lock1=true;
 			if(i==9)
