@@ -301,27 +301,25 @@ public class VehicleAI : MonoBehaviour {
 		// short left
 		if (Physics.Raycast (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (15, transform.up) * sensorStartPos, out hit, shortAngle_rayDistance) && hit.collider.gameObject.layer != LayerMask.NameToLayer ("IgnoreCollision")) {
 			Debug.DrawRay (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (15, transform.up) * sensorStartPos * shortAngle_rayDistance, Color.red);
-			// t divides by forward_rayDistance while the ray reaches shortAngle_rayDistance. Hits
-			// beyond 8 units give t of 1, since Lerp clamps t.
-			avoidanceSteer = Mathf.Lerp (avoidanceSteer, -(avoidSensitivity / 2), hit.distance / forward_rayDistance);
+			avoidanceSteer = Mathf.Lerp (avoidanceSteer, -(avoidSensitivity / 2), hit.distance / shortAngle_rayDistance);
 		}
 
 		// short right
 		if (Physics.Raycast (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (-15, transform.up) * sensorStartPos, out hit, shortAngle_rayDistance) && hit.collider.gameObject.layer != LayerMask.NameToLayer ("IgnoreCollision")) {
 			Debug.DrawRay (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (-15, transform.up) * sensorStartPos * shortAngle_rayDistance, Color.red);
-			avoidanceSteer = Mathf.Lerp (avoidanceSteer, avoidSensitivity / 2, hit.distance / forward_rayDistance);
+			avoidanceSteer = Mathf.Lerp (avoidanceSteer, avoidSensitivity / 2, hit.distance / shortAngle_rayDistance);
 		}
 
 		// short left
 		if (Physics.Raycast (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (7, transform.up) * sensorStartPos, out hit, shortAngle_rayDistance) && hit.collider.gameObject.layer != LayerMask.NameToLayer ("IgnoreCollision")) {
 			Debug.DrawRay (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (7, transform.up) * sensorStartPos * shortAngle_rayDistance, Color.red);
-			avoidanceSteer = Mathf.Lerp (avoidanceSteer, -(avoidSensitivity / 2), hit.distance / forward_rayDistance);
+			avoidanceSteer = Mathf.Lerp (avoidanceSteer, -(avoidSensitivity / 2), hit.distance / shortAngle_rayDistance);
 		}
 
 		// short right
 		if (Physics.Raycast (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (-7, transform.up) * sensorStartPos, out hit, shortAngle_rayDistance) && hit.collider.gameObject.layer != LayerMask.NameToLayer ("IgnoreCollision")) {
 			Debug.DrawRay (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (-7, transform.up) * sensorStartPos * shortAngle_rayDistance, Color.red);
-			avoidanceSteer = Mathf.Lerp (avoidanceSteer, avoidSensitivity / 2, hit.distance / forward_rayDistance);
+			avoidanceSteer = Mathf.Lerp (avoidanceSteer, avoidSensitivity / 2, hit.distance / shortAngle_rayDistance);
 		}
 
 		// right Sway
