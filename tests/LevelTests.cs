@@ -116,8 +116,8 @@ public class LevelTests : Play
 		float highest = 0, lowest = 0;
 		for (int i = 0; i < 100; i++) {
 			Host.Step (0.02f);
-			highest = Mathf.Clamp (Find ("Arrow").transform.position.y, highest, 10);
-			lowest = Mathf.Clamp (Find ("Arrow").transform.position.y, -10, lowest);
+			highest = System.Math.Max (Find ("Arrow").transform.position.y, highest);
+			lowest = System.Math.Min (Find ("Arrow").transform.position.y, lowest);
 		}
 		Assert.True (highest >= 4);
 		Assert.True (lowest <= -0.15f);

@@ -44,12 +44,13 @@ namespace UnityEngine
 			foreach (Component c in live.Where (c => c.gameObject.activeInHierarchy)) Send (c, "OnDrawGizmos");
 		}
 
-		// Calls a message on a component when its script has it; an exception is logged, as Unity does.
+		// The script's method of that name, public or not, as Unity finds its messages.
 		internal static MethodInfo Method (Component c, string name)
 		{
 			return c.GetType ().GetMethod (name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 		}
 
+		// Calls a message on a component when its script has it; an exception is logged, as Unity does.
 		internal static void Send (Component c, string message, params object[] args)
 		{
 			MethodInfo method = Method (c, message);
