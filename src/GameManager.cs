@@ -15,7 +15,7 @@ public class GameManager : MonoBehaviour {
 
 	public List<GameObject> Buss = new List<GameObject>();
 
-	private bool lock1=true;
+	private bool hornReleased=true;
 
 	void Start () {
 	
@@ -69,10 +69,10 @@ public class GameManager : MonoBehaviour {
 				{
 					HornAudioSorce.loop=true;
 					HornAudioSorce.Play();
-					lock1=false;
+					hornReleased=false;
 				}
-			} else if(lock1==false) {
-				lock1=true;
+			} else if(hornReleased==false) {
+				hornReleased=true;
 				StartCoroutine(muteHornAudio());
 			}
 		}
@@ -138,9 +138,9 @@ public class GameManager : MonoBehaviour {
 		for(int i=0;i<10;i++)
 		{
 			yield return new WaitForSeconds(0.0089f);
-			if(HornButton.pressing){ lock1=false; yield break; }
+			if(HornButton.pressing){ hornReleased=false; yield break; }
 			HornAudioSorce.volume-=0.1f;
-			lock1=true;
+			hornReleased=true;
 			if(i==9)
 			{
 				HornAudioSorce.loop=false;

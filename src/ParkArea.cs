@@ -26,7 +26,7 @@ public class ParkArea : MonoBehaviour {
 	}
 	void Start () {
 		// Starts the arrow bob in its rising phase.
-		lock2 = true;
+		arrowRising = true;
 		// The ADSManager is added at runtime here. MissionCompleted later fetches this same
 		// component to show the interstitial.
 		gameObject.AddComponent<ADSManager>();
@@ -51,19 +51,19 @@ public class ParkArea : MonoBehaviour {
 			}
 		}
 
-	bool lock1;
-	bool lock2;
-	bool lock3;
+	bool arrowFalling;
+	bool arrowRising;
+	bool completed;
 
 	void DetectTrailer(){
-		if (lock3 == false) {
+		if (completed == false) {
 			// All four triggers must be detecting at once, so Triggers needs at least four
 			// entries.
 			if (Triggers [0].isDetect && Triggers [1].isDetect && Triggers [2].isDetect && Triggers [3].isDetect) {
 				isFinish = true;
 				MissionCompleted ();
-				// lock3 makes completion happen only once per load.
-				lock3 = true;
+				// completed makes the mission complete only once per load.
+				completed = true;
 			}
 		}
 	}
@@ -94,22 +94,22 @@ public class ParkArea : MonoBehaviour {
 
 	}
 	void ArrowAnimation(){
-		if (lock2 == true) {
-			// Rises until y reaches 4, then falls until y reaches -0.15; lock2 and lock1 swap the
-			// phases.
+		if (arrowRising == true) {
+			// Rises until y reaches 4, then falls until y reaches -0.15; arrowRising and
+			// arrowFalling swap the phases.
 			if (Arrow.position.y < 4) {
 				Arrow.position = new Vector3 (Arrow.position.x, Mathf.Lerp (Arrow.position.y, Arrow.position.y + 5, Time.deltaTime * 1.35f), Arrow.position.z);
 			} else {
-				lock2 = false;
-				lock1 = true;
+				arrowRising = false;
+				arrowFalling = true;
 			}
 		}
-			if (lock1 == true) {
+			if (arrowFalling == true) {
 				if (Arrow.position.y > -0.15f) {
 					Arrow.position = new Vector3 (Arrow.position.x, Mathf.Lerp (Arrow.position.y, Arrow.position.y - 5, Time.deltaTime * 1.35f), Arrow.position.z);
 				} else {
-					lock1 = false;
-					lock2 = true;
+					arrowFalling = false;
+					arrowRising = true;
 				}
 			}
 		
