@@ -48,7 +48,7 @@ public class VehicleAI : MonoBehaviour {
     private float newSteer;
     private int WayOrder;
     private int CountOfWays;
-    private bool inBrakezone = false;
+    private bool brakePulseRunning = false;
     private bool shouldBrake;
 
     public float currentSpeed;
@@ -135,10 +135,10 @@ public class VehicleAI : MonoBehaviour {
 
 		TargetPath = path.Waypoints [WayOrder];
 
-		float distFtoTargetXZ = Vector3.Distance(COM.position, TargetPath.position);
+		float distToTarget = Vector3.Distance(COM.position, TargetPath.position);
 
 		// Within 3 units the target advances. After the last waypoint it wraps to index 0.
-		if (distFtoTargetXZ < 3) {
+		if (distToTarget < 3) {
 			if (WayOrder == CountOfWays-1) {
                 WayOrder = 0;
             } else {
@@ -167,16 +167,16 @@ public class VehicleAI : MonoBehaviour {
 	
 
 
-				// Inside a brake zone lock3 is set, so motorTorque keeps its last value. When
-				// inBrakezone and shouldBrake are both true, no branch changes it either.
-				if (lock3 == false) {
-					if (inBrakezone == false && shouldBrake == false) {
+				// Inside a brake zone, motorTorque keeps its last value. When
+				// brakePulseRunning and shouldBrake are both true, no branch changes it either.
+				if (inBrakezone == false) {
+					if (brakePulseRunning == false && shouldBrake == false) {
 						motorTorque = 1;
 					} else {
-						if (inBrakezone == true && shouldBrake == false) {
+						if (brakePulseRunning == true && shouldBrake == false) {
 							motorTorque = -1;
 						} else {
-							if (inBrakezone == false && shouldBrake == true) {
+							if (brakePulseRunning == false && shouldBrake == true) {
 								motorTorque = -1;
 							}
 						}
@@ -185,10 +185,10 @@ public class VehicleAI : MonoBehaviour {
 	}
 
     void Motor () {
-		// Above the cap, drive is cut and all wheels get 5000 brake. lock1 stops Brake() from
-		// overwriting that in the same frame.
+		// Above the cap, drive is cut and all wheels get 5000 brake. overSpeedCap stops Brake()
+		// from overwriting that in the same frame.
 		if (currentSpeed > m_MaxSpeed) {
-			lock1 = true;
+			overSpeedCap = true;
 			RL_WheelCollider.motorTorque = 0;
 			RR_WheelCollider.motorTorque = 0;
 			FL_WheelCollider.brakeTorque = 5000;
@@ -196,7 +196,7 @@ public class VehicleAI : MonoBehaviour {
 			RL_WheelCollider.brakeTorque = 5000;
 			RR_WheelCollider.brakeTorque = 5000;
 		} else {
-			lock1 = false;
+			overSpeedCap = false;
 			motorTorque = Mathf.Clamp (motorTorque, -1, 1);
 			RL_WheelCollider.motorTorque = MotorFactor*motorTorque;
 			RR_WheelCollider.motorTorque = MotorFactor*motorTorque;
@@ -218,7 +218,7 @@ public class VehicleAI : MonoBehaviour {
     }
 
     void Brake () {
-		if (lock1 == false) {
+		if (overSpeedCap == false) {
             brake = Mathf.Clamp (brake, 0, 1);
 			FL_WheelCollider.brakeTorque = BrakeFactor*brake;
 			FR_WheelCollider.brakeTorque = BrakeFactor*brake;
@@ -236,11 +236,11 @@ public class VehicleAI : MonoBehaviour {
 
     void OnTriggerEnter (Collider other) {
 		if (other.gameObject.tag == "Brakezone") {
-			lock3 = true;
+			inBrakezone = true;
 			m_MaxSpeed = 9;
 			// A brake pulse fires only if no pulse is running and speed is between 5 and MaxSpeed.
 			// It gives 0.4 s at brake 0.25, which is 1550 torque.
-			if (inBrakezone == false && currentSpeed > 5 && currentSpeed < MaxSpeed) {
+			if (brakePulseRunning == false && currentSpeed > 5 && currentSpeed < MaxSpeed) {
                 // The coroutine is started by name, so renaming BeginBrake2 stops this call from
                 // finding it.
                 StartCoroutine ("BeginBrake2", 0.4f);
@@ -249,22 +249,22 @@ public class VehicleAI : MonoBehaviour {
     }
     void OnTriggerExit (Collider other) {
 		if (other.gameObject.tag == "Brakezone") {
-			// Leaving the zone clears brake and restores the cap and lock3.
+			// Leaving the zone clears brake and inBrakezone and restores the cap.
 			brake = 0;
 			m_MaxSpeed = MaxSpeed;
-			lock3 = false;
+			inBrakezone = false;
 		}
     }
     IEnumerator BeginBrake (float t) {
-        inBrakezone = true;
+        brakePulseRunning = true;
         yield return new WaitForSeconds (t);
-        inBrakezone = false;
+        brakePulseRunning = false;
     }
     IEnumerator BeginBrake2 (float t) {
         brake = 0.25f;
-        inBrakezone = true;
+        brakePulseRunning = true;
         yield return new WaitForSeconds (t);
-        inBrakezone = false;
+        brakePulseRunning = false;
         brake = 0;
     }
     void Sensors () {
@@ -272,66 +272,66 @@ public class VehicleAI : MonoBehaviour {
 
 		// This is the car's forward direction in world space. Each ray rotates it about
 		// transform.up by its angle.
-		Vector3 sensorStartPos = transform.TransformDirection (new Vector3(0,0,1));
+		Vector3 sensorDirection = transform.TransformDirection (new Vector3(0,0,1));
         avoidanceSteer = 0f;
 
 
 
         RaycastHit hit;
 		// Forward Raycast
-		if (Physics.Raycast (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (0, transform.up) * sensorStartPos, out hit, forward_rayDistance)) {
-			Debug.DrawRay (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (0, transform.up) * sensorStartPos * forward_rayDistance, Color.red);
+		if (Physics.Raycast (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (0, transform.up) * sensorDirection, out hit, forward_rayDistance)) {
+			Debug.DrawRay (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (0, transform.up) * sensorDirection * forward_rayDistance, Color.red);
             shouldBrake = true;
         } else {
             shouldBrake = false;
         }
 
-		// wide left
-		if (Physics.Raycast (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (30, transform.up) * sensorStartPos, out hit, wideAngle_rayDistance) && hit.collider.gameObject.layer != LayerMask.NameToLayer ("IgnoreCollision")) {
-			Debug.DrawRay (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (30, transform.up) * sensorStartPos * wideAngle_rayDistance, Color.red);
+		// wide right
+		if (Physics.Raycast (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (30, transform.up) * sensorDirection, out hit, wideAngle_rayDistance) && hit.collider.gameObject.layer != LayerMask.NameToLayer ("IgnoreCollision")) {
+			Debug.DrawRay (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (30, transform.up) * sensorDirection * wideAngle_rayDistance, Color.red);
 			avoidanceSteer = Mathf.Lerp (avoidanceSteer, -avoidSensitivity, hit.distance / wideAngle_rayDistance);
 		}
 
-		// wide right
-		if (Physics.Raycast (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (-30, transform.up) * sensorStartPos, out hit, wideAngle_rayDistance) && hit.collider.gameObject.layer != LayerMask.NameToLayer ("IgnoreCollision")) {
-			Debug.DrawRay (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (-30, transform.up) * sensorStartPos * wideAngle_rayDistance, Color.red);
+		// wide left
+		if (Physics.Raycast (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (-30, transform.up) * sensorDirection, out hit, wideAngle_rayDistance) && hit.collider.gameObject.layer != LayerMask.NameToLayer ("IgnoreCollision")) {
+			Debug.DrawRay (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (-30, transform.up) * sensorDirection * wideAngle_rayDistance, Color.red);
 			avoidanceSteer = Mathf.Lerp (avoidanceSteer, avoidSensitivity, hit.distance / wideAngle_rayDistance);
 		}
 
-		// short left
-		if (Physics.Raycast (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (15, transform.up) * sensorStartPos, out hit, shortAngle_rayDistance) && hit.collider.gameObject.layer != LayerMask.NameToLayer ("IgnoreCollision")) {
-			Debug.DrawRay (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (15, transform.up) * sensorStartPos * shortAngle_rayDistance, Color.red);
+		// short right
+		if (Physics.Raycast (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (15, transform.up) * sensorDirection, out hit, shortAngle_rayDistance) && hit.collider.gameObject.layer != LayerMask.NameToLayer ("IgnoreCollision")) {
+			Debug.DrawRay (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (15, transform.up) * sensorDirection * shortAngle_rayDistance, Color.red);
 			avoidanceSteer = Mathf.Lerp (avoidanceSteer, -(avoidSensitivity / 2), hit.distance / shortAngle_rayDistance);
 		}
 
-		// short right
-		if (Physics.Raycast (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (-15, transform.up) * sensorStartPos, out hit, shortAngle_rayDistance) && hit.collider.gameObject.layer != LayerMask.NameToLayer ("IgnoreCollision")) {
-			Debug.DrawRay (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (-15, transform.up) * sensorStartPos * shortAngle_rayDistance, Color.red);
+		// short left
+		if (Physics.Raycast (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (-15, transform.up) * sensorDirection, out hit, shortAngle_rayDistance) && hit.collider.gameObject.layer != LayerMask.NameToLayer ("IgnoreCollision")) {
+			Debug.DrawRay (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (-15, transform.up) * sensorDirection * shortAngle_rayDistance, Color.red);
 			avoidanceSteer = Mathf.Lerp (avoidanceSteer, avoidSensitivity / 2, hit.distance / shortAngle_rayDistance);
 		}
 
-		// short left
-		if (Physics.Raycast (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (7, transform.up) * sensorStartPos, out hit, shortAngle_rayDistance) && hit.collider.gameObject.layer != LayerMask.NameToLayer ("IgnoreCollision")) {
-			Debug.DrawRay (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (7, transform.up) * sensorStartPos * shortAngle_rayDistance, Color.red);
+		// short right
+		if (Physics.Raycast (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (7, transform.up) * sensorDirection, out hit, shortAngle_rayDistance) && hit.collider.gameObject.layer != LayerMask.NameToLayer ("IgnoreCollision")) {
+			Debug.DrawRay (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (7, transform.up) * sensorDirection * shortAngle_rayDistance, Color.red);
 			avoidanceSteer = Mathf.Lerp (avoidanceSteer, -(avoidSensitivity / 2), hit.distance / shortAngle_rayDistance);
 		}
 
-		// short right
-		if (Physics.Raycast (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (-7, transform.up) * sensorStartPos, out hit, shortAngle_rayDistance) && hit.collider.gameObject.layer != LayerMask.NameToLayer ("IgnoreCollision")) {
-			Debug.DrawRay (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (-7, transform.up) * sensorStartPos * shortAngle_rayDistance, Color.red);
+		// short left
+		if (Physics.Raycast (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (-7, transform.up) * sensorDirection, out hit, shortAngle_rayDistance) && hit.collider.gameObject.layer != LayerMask.NameToLayer ("IgnoreCollision")) {
+			Debug.DrawRay (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (-7, transform.up) * sensorDirection * shortAngle_rayDistance, Color.red);
 			avoidanceSteer = Mathf.Lerp (avoidanceSteer, avoidSensitivity / 2, hit.distance / shortAngle_rayDistance);
 		}
 
 		// right Sway
-		if (Physics.Raycast (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (90, transform.up) * sensorStartPos, out hit, sideways_rayDistance) && hit.collider.gameObject.layer != LayerMask.NameToLayer ("IgnoreCollision")) {
-			Debug.DrawRay (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (90, transform.up) * sensorStartPos * sideways_rayDistance, Color.red);
+		if (Physics.Raycast (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (90, transform.up) * sensorDirection, out hit, sideways_rayDistance) && hit.collider.gameObject.layer != LayerMask.NameToLayer ("IgnoreCollision")) {
+			Debug.DrawRay (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (90, transform.up) * sensorDirection * sideways_rayDistance, Color.red);
 			// The ±90 degree rays only reach sideways_rayDistance, 4 by default.
 			avoidanceSteer = Mathf.Lerp (avoidanceSteer, -avoidSensitivity, hit.distance/sideways_rayDistance);
 		}
 
 		// left Sway
-		if (Physics.Raycast (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (-90, transform.up) * sensorStartPos, out hit, sideways_rayDistance) && hit.collider.gameObject.layer != LayerMask.NameToLayer ("IgnoreCollision")) {
-			Debug.DrawRay (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (-90, transform.up) * sensorStartPos * sideways_rayDistance, Color.red);
+		if (Physics.Raycast (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (-90, transform.up) * sensorDirection, out hit, sideways_rayDistance) && hit.collider.gameObject.layer != LayerMask.NameToLayer ("IgnoreCollision")) {
+			Debug.DrawRay (new Vector3 (COM.position.x, transform.position.y+rayHeight, COM.position.z), Quaternion.AngleAxis (-90, transform.up) * sensorDirection * sideways_rayDistance, Color.red);
 			avoidanceSteer = Mathf.Lerp (avoidanceSteer, avoidSensitivity, hit.distance / sideways_rayDistance);
 		}
 	}
@@ -339,11 +339,11 @@ public class VehicleAI : MonoBehaviour {
 
 
 	/// <summary>
-	/// These locks are separate from ParkArea's fields. Motor sets lock1, and brake zone triggers
-	/// set lock3.
+	/// Motor sets overSpeedCap, and brake zone triggers set inBrakezone.
+	/// brakePulseRunning is true only while a brake pulse runs.
 	/// </summary>
 	private int m_MaxSpeed;
-	bool lock1;
+	bool overSpeedCap;
 
-	bool lock3;
+	bool inBrakezone;
 }
