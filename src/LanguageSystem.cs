@@ -13,9 +13,9 @@ public class LanguageSystem : MonoBehaviour
 		private static int WordCount = 34;
 
 		//!! NOT !! Diger dillerin diziliminden emin olun
-		private int d1;
+		private int langStart;
 		//!! NOT !! Diger dillerin diziliminden emin olun
-		private int d2;
+		private int langEnd;
 
 		private string NewWord;
 		private string availableLang;
@@ -26,7 +26,7 @@ public class LanguageSystem : MonoBehaviour
 				LinesS = mytxtData.text.Split ('\n'); // Satirlara ayirma
 
 				foreach (string child in LinesS) {
-						Lines.Add (child.ToString ());
+						Lines.Add (child);
 				}
 		
 				string textToSearch = mytxtData.text;
@@ -61,8 +61,8 @@ public class LanguageSystem : MonoBehaviour
 
 		foreach (string child in Languages) {
 			if (child == availableLang) {
-				d1=Languages.IndexOf(child) * (WordCount + 2);
-				d2=d1+WordCount+1;
+				langStart=Languages.IndexOf(child) * (WordCount + 2);
+				langEnd=langStart+WordCount+1;
 			}
 		}
 	}
@@ -88,8 +88,8 @@ public class LanguageSystem : MonoBehaviour
 		{
 				foreach (string child in Lines) {
 						if (child.Contains ("[" + value + "]")) {
-								int key = Lines.IndexOf (child, d1 + 1);
-								if (key > d1 && key < d2) {
+								int key = Lines.IndexOf (child, langStart + 1);
+								if (key > langStart && key < langEnd) {
 										string s = Lines [key];
 										var half = s.Substring (s.IndexOf ("\"") + 1, s.LastIndexOf ("\"") - s.IndexOf ("\"") - 1);
 										NewWord = half;

@@ -68,7 +68,7 @@ public class MainMenuManager : MonoBehaviour {
 	public Text GarageStatus;
 	private int BusOrder;
 
-	private bool prevention;
+	private bool cameraMoving;
 
 	public Image BuyButton;
 	public Text BuyButtonText;
@@ -87,48 +87,48 @@ public class MainMenuManager : MonoBehaviour {
 	void Update () {
 
 		if (CamPos1) {
-			prevention=true;
+			cameraMoving=true;
 			Camera.position=Vector3.MoveTowards(Camera.position,CameraPositions[0].position,Time.deltaTime*CameraMoveSpeed);
 			if(Camera.position==CameraPositions[0].position)
 			{
 				CamPos1=false;
-				prevention=false;
+				cameraMoving=false;
 			}
 		}
 		if (CamPos2) {
-			prevention=true;
+			cameraMoving=true;
 			Camera.position=Vector3.MoveTowards(Camera.position,CameraPositions[1].position,Time.deltaTime*CameraMoveSpeed);
 			if(Camera.position==CameraPositions[1].position)
 			{
 				CamPos2=false;
-				prevention=false;
+				cameraMoving=false;
 			}
 		}
 		if (CamPos3) {
-			prevention=true;
+			cameraMoving=true;
 			Camera.position=Vector3.MoveTowards(Camera.position,CameraPositions[2].position,Time.deltaTime*CameraMoveSpeed);
 			if(Camera.position==CameraPositions[2].position)
 			{
 				CamPos3=false;
-				prevention=false;
+				cameraMoving=false;
 			}
 		}
 		if (CamPos4) {
-			prevention=true;
+			cameraMoving=true;
 			Camera.position=Vector3.MoveTowards(Camera.position,CameraPositions[3].position,Time.deltaTime*CameraMoveSpeed);
 			if(Camera.position==CameraPositions[3].position)
 			{
 				CamPos4=false;
-				prevention=false;
+				cameraMoving=false;
 			}
 		}
 		if (CamPos5) {
-			prevention=true;
+			cameraMoving=true;
 			Camera.position=Vector3.MoveTowards(Camera.position,CameraPositions[4].position,Time.deltaTime*CameraMoveSpeed);
 			if(Camera.position==CameraPositions[4].position)
 			{
 				CamPos5=false;
-				prevention=false;
+				cameraMoving=false;
 			}
 		}
 	}
@@ -153,7 +153,7 @@ public class MainMenuManager : MonoBehaviour {
 		StartCoroutine (CloseWindow ("Close", Menu.GetComponent<CanvasGroup>()));
 		StartCoroutine (CloseWindow ("Open", Garage.GetComponent<CanvasGroup>()));
 		BusOrder=0;
-		prevention=false; CamPos2=false; CamPos3=false; CamPos4=false; CamPos5=false;
+		cameraMoving=false; CamPos2=false; CamPos3=false; CamPos4=false; CamPos5=false;
 		DirectionButtons ("Right");
 		RefreshGarageButtons ();
 		CamPos1=true;
@@ -243,7 +243,7 @@ public class MainMenuManager : MonoBehaviour {
 
 	public void DirectionButtons(string type){
 		if (type == "Right") {
-			if(!prevention)
+			if(!cameraMoving)
 			{
 				BusOrder+=1;
 				if(BusOrder>BusCount)
@@ -278,7 +278,7 @@ public class MainMenuManager : MonoBehaviour {
 				}
 			}
 		} else {
-			if(!prevention)
+			if(!cameraMoving)
 			{
 				BusOrder-=1;
 				if(BusOrder<=0)
