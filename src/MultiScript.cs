@@ -40,9 +40,9 @@ public class MultiScript : MonoBehaviour {
 			// Brake zone cubes are drawn only for an object tagged "Triggers", one cube per child;
 			// on any other object Show is switched back off.
 			if(gameObject.tag=="Triggers"){
-				foreach(Transform play in gameObject.transform){
+				foreach(Transform zone in gameObject.transform){
 					Gizmos.color = brakeZones.GizmoColor;
-					Gizmos.DrawCube(play.transform.position,play.transform.localScale);
+					Gizmos.DrawCube(zone.position,zone.localScale);
 				}
 			}else{
 				brakeZones.Show = false;
@@ -58,7 +58,7 @@ public class MultiScript : MonoBehaviour {
 
 		// The preview line ends at the fixed coordinate 200 on the chosen axis, not 200 units
 		// away. For Z with the object at z=50, it ends at z=200.
-		if(reclineFloor.DrawGizmo &! reclineFloor.isStart){
+		if(reclineFloor.DrawGizmo && !reclineFloor.isStart){
 			if(reclineFloor.direction == reclinefloor.Direction.X){
 				reclineFloor.fwd = new Vector3 (200,transform.position.y,transform.position.z);
 			}else if(reclineFloor.direction == reclinefloor.Direction.Y){
